@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class FacePlayer : MonoBehaviour {
+
+	private Transform target;
+
+	void Start () {
+		Vector3 t = gameObject.transform.localScale;
+		t.z = 0.00001f;
+		gameObject.transform.localScale = t;
+		target = GameObject.Find("Player").transform;
+		gameObject.GetComponent<MeshRenderer>().enabled = false;
+	}
+	
+	void Update () {
+		// Beyond 100 units the billboard keeps its last rotation and visibility.
+		if(Vector3.Distance(target.position,transform.position) > 100) {
+			return;
+		}
+		gameObject.transform.rotation = GameObject.Find("Player").transform.rotation;
+		Vector3 tx = gameObject.transform.localScale;
+		// Forcing a negative Y scale flips the flattened mesh vertically.
+		tx.y = -Mathf.Abs(tx.y);
+		gameObject.transform.localScale = tx;
+		gameObject.GetComponent<MeshRenderer>().enabled = true;
+	}
+}
