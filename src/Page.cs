@@ -18,7 +18,6 @@ public class Page : MonoBehaviour {
 			GameObject obj = (GameObject) Resources.Load ("GotPage");
 			// This edits the loaded prefab asset itself, so the text carries into later spawns.
 			obj.GetComponent<GUIText>().text = "You found a tape.";
-			Instantiate(obj);
 			Destroy(gameObject);
 			// The count lives in PlayerPrefs and is reset to zero when the Slenderman starts.
 			int numPages = PlayerPrefs.GetInt("numPages");
@@ -31,6 +30,7 @@ public class Page : MonoBehaviour {
                 GameObject.Find("Sun").GetComponent<Light>().enabled = true;
 				GameObject.DestroyObject(GameObject.Find("Slenderman"));
 			}
+			Instantiate(obj);
 		}
 	}
 }
