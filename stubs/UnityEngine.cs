@@ -30,7 +30,7 @@ public static class Engine {
 			b.Send("Start");
 		}
 		foreach (var b in behaviours) if (b.Live) b.Send("Update");
-		foreach (var t in All<GUITexture>().ToList()) {
+		foreach (var t in All<GUITexture>()) {
 			if (Input.click is Vector2 click && t.enabled && t.HitTest(click)) t.gameObject.Send("OnMouseUp");
 		}
 		foreach (var b in behaviours) if (b.Live) b.Send("OnGUI");
@@ -72,6 +72,7 @@ public class GameObject : Object {
 		AddComponent<Transform>();
 		Engine.scene.Add(this);
 	}
+
 	public Transform transform { get { return GetComponent<Transform>(); } }
 	public T GetComponent<T> () { return components.OfType<T>().FirstOrDefault(); }
 
@@ -80,6 +81,7 @@ public class GameObject : Object {
 		components.Add(c);
 		return c;
 	}
+
 	public static GameObject Find (string name) { return Engine.scene.Find(o => o.name == name); }
 	public static GameObject[] FindGameObjectsWithTag (string tag) { return Engine.scene.Where(o => o.tag == tag).ToArray(); }
 
@@ -150,6 +152,7 @@ public struct Vector3 {
 		float length = Distance(this, new Vector3());
 		if (length > 0) this = this * (1 / length);
 	}
+
 	public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 	public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 	public static Vector3 operator * (Vector3 a, float f) { return new Vector3(a.x * f, a.y * f, a.z * f); }
@@ -220,7 +223,6 @@ public struct Touch {
 	public TouchPhase phase;
 }
 
-// Touches, key and click last one frame.
 public static class Input {
 	public static Touch[] touches = new Touch[0];
 	public static KeyCode? keyDown;
