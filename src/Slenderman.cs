@@ -89,9 +89,8 @@ public class Slenderman : MonoBehaviour {
 
 	void Teleport(int distance) {
 		GameObject[] spawns = GameObject.FindGameObjectsWithTag("SpawnPoint");
-		// Ceil of value times count, minus one, gives an index from 0 to Length-1; a value of
-		// exactly 0 gives -1.
-		int spawn = (int)Mathf.Ceil(UnityEngine.Random.value * spawns.Length);
+		// Ceil of value times count, at least 1, minus one, gives an index from 0 to Length-1.
+		int spawn = Math.Max(1, (int)Mathf.Ceil(UnityEngine.Random.value * spawns.Length));
 		spawn--;
 		Debug.Log(spawn);
 		Vector3 spawnPos = spawns[spawn].transform.position;
