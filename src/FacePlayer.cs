@@ -5,9 +5,9 @@ public class FacePlayer : MonoBehaviour {
 	private Transform target;
 
 	void Start () {
-		Vector3 t = gameObject.transform.localScale;
-		t.z = 0.00001f;
-		gameObject.transform.localScale = t;
+		Vector3 scale = gameObject.transform.localScale;
+		scale.z = 0.00001f;
+		gameObject.transform.localScale = scale;
 		target = GameObject.Find("Player").transform;
 		gameObject.GetComponent<MeshRenderer>().enabled = false;
 	}
@@ -18,10 +18,10 @@ public class FacePlayer : MonoBehaviour {
 			return;
 		}
 		gameObject.transform.rotation = GameObject.Find("Player").transform.rotation;
-		Vector3 tx = gameObject.transform.localScale;
+		Vector3 scale = gameObject.transform.localScale;
 		// Forcing a negative Y scale flips the flattened mesh vertically.
-		tx.y = -Mathf.Abs(tx.y);
-		gameObject.transform.localScale = tx;
+		scale.y = -Mathf.Abs(scale.y);
+		gameObject.transform.localScale = scale;
 		gameObject.GetComponent<MeshRenderer>().enabled = true;
 	}
 }
