@@ -24,8 +24,8 @@ public class Slenderman : MonoBehaviour {
 	void Update () {
 		Vector3 player = target.position;
 		// Looks at the player at its own height so the model turns only around the vertical axis.
-		Vector3 me = new Vector3(player.x,transform.localPosition.y,player.z);
-		transform.LookAt(me);
+		Vector3 lookPoint = new Vector3(player.x,transform.localPosition.y,player.z);
+		transform.LookAt(lookPoint);
 		float distance = Vector3.Distance(player,transform.position);
 
 		TimeSpan timeSince = DateTime.Now - spawnTime;
